@@ -524,7 +524,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         // Returns -1 for a type that is not listed in knownTypes.
         return global::System.Array.IndexOf(knownTypes, type);
     }
-    protected internal override void Serialize(int key, object value, ProtoWriter dest) {
+    protected override void Serialize(int key, object value, ProtoWriter dest) {
         switch (key) {
             case 0:
                 Write((AdConfigModel) value, dest);
@@ -543,7 +543,7 @@ public sealed class AdsProtoSerializer : TypeModel {
                 break;
         }
     }
-    protected internal override object Deserialize(int key, object value, ProtoReader source) {
+    protected override object Deserialize(int key, object value, ProtoReader source) {
         switch (key) {
             case 0:
                 return Read((AdConfigModel) value, source);

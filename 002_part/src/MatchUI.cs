@@ -219,10 +219,10 @@ public class MatchUI : MonoBehaviour
     button.positionCenter();
     button.onTouchUpInside += delegate(UIButton a) { hidePauseMenu(); };
 
-    if (MatchController.InitParameters.gameMode == MatchController.GameMode.Normal) {
+    if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeArcade) {
       var retryButton = UIZoomButton.create(sprites2Toolkit, "restart-button.png", "restart-button.png");
       // Restart sits left of the play button, gap points away from its edge. It exists only in
-      // Normal mode.
+      // arcade mode.
       retryButton.pixelsFromCenter(0, (int)(-(retryButton.width + button.width) / UI.scaleFactor * 0.5f - gap), UIyAnchor.Center, UIxAnchor.Center);
       retryButton.onTouchUpInside += delegate(UIButton a) {
         Application.LoadLevel("MatchScene");
@@ -234,9 +234,9 @@ public class MatchUI : MonoBehaviour
     var exitButton = UIZoomButton.create(sprites2Toolkit, "menu-button.png", "menu-button.png");
     exitButton.pixelsFromCenter(0, (int)(button.width / UI.scaleFactor * 0.5f + gap), UIyAnchor.Center, UIxAnchor.Left);
     exitButton.onTouchUpInside += delegate(UIButton a) {
-      // Normal mode leaves at once. Other modes hide the pause menu and ask first. The dialog's
+      // Arcade mode leaves at once. Other modes hide the pause menu and ask first. The dialog's
       // handler then calls hidePauseMenu, which raises onResume before any scene load.
-      if (MatchController.InitParameters.gameMode == MatchController.GameMode.Normal) {
+      if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeArcade) {
         Application.LoadLevel("MenuScene");
       } else {
         pauseMenu.hidden = true;
@@ -330,7 +330,7 @@ public class MatchUI : MonoBehaviour
 
     var textureInfo = spritesToolkit.textureInfoForFilename("game-light-off.png");
 
-    var flag1 = spritesToolkit.addSprite(GameConstants.Instance.FlagFilename(player1Flag));
+    var flag1 = spritesToolkit.addSprite(GameConstants.Instance.FlagsFilenames[player1Flag]);
     flag1.pixelsFromTopLeft((int)(topy * UI.scaleFactor / UI.scaleFactor), gap, UIyAnchor.Top, UIxAnchor.Left);
     // Lights go just below the flag. The score label goes below them, 1.2 light heights under the
     // flag.
@@ -338,7 +338,7 @@ public class MatchUI : MonoBehaviour
 
     player1ScoreLabel.pixelsFromTopLeft((int)((-flag1.localPosition.y + flag1.height + gap + textureInfo.sourceSize.y * 1.2f) / UI.scaleFactor), (int)((flag1.localPosition.x + gap * UI.scaleFactor) / UI.scaleFactor));
 
-    var flag2 = spritesToolkit.addSprite(GameConstants.Instance.FlagFilename(player2Flag));
+    var flag2 = spritesToolkit.addSprite(GameConstants.Instance.FlagsFilenames[player2Flag]);
     flag2.pixelsFromTopLeft((int)(-flag1.localPosition.y / UI.scaleFactor), (int)((Screen.width - flag2.width + gap) / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
 
     player2Lights.CreateCenteredOnPosition(new Vector2((flag2.localPosition.x + flag2.width * 0.5f) / UI.scaleFactor, (-flag2.localPosition.y + UI.scaleFactor * gap + flag2.height + textureInfo.sourceSize.y * 0.5f) / UI.scaleFactor), spritesToolkit);

@@ -233,6 +233,8 @@ public class Menu : MonoBehaviour {
                     if (GGSupportMenu.instance.isNetworkConnected())
                     {
                         mainMenuLayer.hideLikeReward(true);
+                        PlayerSettings.instance.Model.playerLikedFacebookPage = true;
+                        PlayerSettings.instance.Save();
                     }
                     GoBack();
                 } else if (dialogLayer.tag == BuyDialogTag) {

@@ -1,0 +1,6 @@
+namespace ProtoModels {
+	public enum ActionLinkType {
+		InAppLink = 0,
+		StoreLink = 1
+	}
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ProtoModels {
+	public class InAppAdsLogModel {
+		public List<AdLogModel> adLog;
+		public long lastSuccessfullsuccessPollUnixTimestamp;
+	}
+}

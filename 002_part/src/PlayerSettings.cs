@@ -1,0 +1,69 @@
+using System.IO;
+using UnityEngine;
+using ProtoBuf;
+using ProtoModels;
+
+public class PlayerSettings : BehaviourSingleton<PlayerSettings> {
+	static readonly int[] rankScores = { 0, 200, 500, 1000, 2000, 4000, 8000 };
+	static readonly string[] rankNames = { "Ball Boy", "Rookie", "Club Player", "Challenger", "Pro", "Champion", "Legend" };
+
+	PlayerModel model;
+
+	public PlayerModel Model {
+		get {
+			if (model == null) {
+				Load();
+			}
+			return model;
+		}
+	}
+
+	string FilePath() {
+		return Path.Combine(Application.persistentDataPath, "player.bytes");
+	}
+
+	void Load() {
+		if (File.Exists(FilePath())) {
+			using (FileStream stream = File.OpenRead(FilePath())) {
+				model = Serializer.Deserialize<PlayerModel>(stream);
+			}
+		} else {
+			model = new PlayerModel();
+		}
+	}
+
+	public void Save() {
+		using (FileStream stream = File.Create(FilePath())) {
+			Serializer.Serialize(stream, Model);
+		}
+	}
+
+	public int Rank() {
+		int rank = 0;
+		while (rank + 1 < rankScores.Length && Model.score >= rankScores[rank + 1]) {
+			rank++;
+		}
+		return rank;
+	}
+
+	public bool isMaxRankReached() {
+		return Rank() == rankScores.Length - 1;
+	}
+
+	public float RankProgress() {
+		if (isMaxRankReached()) {
+			return 1f;
+		}
+		int rank = Rank();
+		return (float)(Model.score - rankScores[rank]) / (rankScores[rank + 1] - rankScores[rank]);
+	}
+
+	public string NameForRank(int rank) {
+		return rankNames[rank];
+	}
+
+	public bool CanAskForRateAppOnStart() {
+		int games = Model.leagueGamesPlayed + Model.arcadeGamesPlayed;
+		return games > 0 && games % 5 == 0;
+	}
+}
