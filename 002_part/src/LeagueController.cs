@@ -1,8 +1,6 @@
 using UnityEngine;
-using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using ProtoBuf;
 using ProtoModels;
 
 /// <summary>
@@ -12,19 +10,10 @@ using ProtoModels;
 public class LeagueController : BehaviourSingleton<LeagueController> {
 	private LeagueModel model;
 
-	private static string SavePath {
-		get { return Path.Combine(Application.persistentDataPath, "league.bytes"); }
-	}
-
 	private LeagueModel Model {
 		get {
 			if(model == null) {
-				model = new LeagueModel();
-				if(File.Exists(SavePath)) {
-					using(FileStream file = File.OpenRead(SavePath)) {
-						model = Serializer.Deserialize<LeagueModel>(file);
-					}
-				}
+				model = SaveFile.Load<LeagueModel>("league.bytes");
 			}
 			return model;
 		}
@@ -32,9 +21,7 @@ public class LeagueController : BehaviourSingleton<LeagueController> {
 
 	private void Save()
 	{
-		using(FileStream file = File.Create(SavePath)) {
-			Serializer.Serialize(file, Model);
-		}
+		SaveFile.Save("league.bytes", Model);
 	}
 
 	/// <summary>

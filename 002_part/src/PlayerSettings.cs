@@ -1,6 +1,4 @@
-using System.IO;
 using UnityEngine;
-using ProtoBuf;
 using ProtoModels;
 
 public class PlayerSettings : BehaviourSingleton<PlayerSettings> {
@@ -12,30 +10,14 @@ public class PlayerSettings : BehaviourSingleton<PlayerSettings> {
 	public PlayerModel Model {
 		get {
 			if (model == null) {
-				Load();
+				model = SaveFile.Load<PlayerModel>("player.bytes");
 			}
 			return model;
 		}
 	}
 
-	string FilePath() {
-		return Path.Combine(Application.persistentDataPath, "player.bytes");
-	}
-
-	void Load() {
-		if (File.Exists(FilePath())) {
-			using (FileStream stream = File.OpenRead(FilePath())) {
-				model = Serializer.Deserialize<PlayerModel>(stream);
-			}
-		} else {
-			model = new PlayerModel();
-		}
-	}
-
 	public void Save() {
-		using (FileStream stream = File.Create(FilePath())) {
-			Serializer.Serialize(stream, Model);
-		}
+		SaveFile.Save("player.bytes", Model);
 	}
 
 	public int Rank() {

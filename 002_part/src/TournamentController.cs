@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.IO;
 using System.Collections.Generic;
-using ProtoBuf;
 using ProtoModels;
 
 /// <summary>
@@ -24,19 +22,10 @@ public class TournamentController : BehaviourSingleton<TournamentController> {
 		return "tournament-token-" + ((int)tournament + 1) + ".png";
 	}
 
-	private static string SavePath {
-		get { return Path.Combine(Application.persistentDataPath, "tournament.bytes"); }
-	}
-
 	private TournamentModel Model {
 		get {
 			if(model == null) {
-				model = new TournamentModel();
-				if(File.Exists(SavePath)) {
-					using(FileStream file = File.OpenRead(SavePath)) {
-						model = Serializer.Deserialize<TournamentModel>(file);
-					}
-				}
+				model = SaveFile.Load<TournamentModel>("tournament.bytes");
 			}
 			return model;
 		}
@@ -44,9 +33,7 @@ public class TournamentController : BehaviourSingleton<TournamentController> {
 
 	private void Save()
 	{
-		using(FileStream file = File.Create(SavePath)) {
-			Serializer.Serialize(file, Model);
-		}
+		SaveFile.Save("tournament.bytes", Model);
 	}
 
 	public void CreateTournament(int type, int flag)

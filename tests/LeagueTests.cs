@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ProtoBuf;
+using ProtoModels;
+using UnityEngine;
+using Xunit;
+
+public class LeagueTests
+{
+	/// <summary>
+	/// Ends the running match with that game score as MatchController does, and returns what shows
+	/// during the result dialog; then lets the dialog finish and the next scene load.
+	/// </summary>
+	static string Finish(int human, int ai)
+	{
+		var match = GameObject.Find("Match").GetComponent<MatchController>();
+		match.score.player1GameScore = human;
+		match.score.player2GameScore = ai;
+		typeof(MatchController).GetMethod("OnGameWon", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(match, null);
+		Host.Wait(2);
+		var shown = Host.Show();
+		Host.Wait(8);
+		return shown;
+	}
+
+	/// <summary>
+	/// Moves the saved league's next-match time to now, then restarts so the league is read again.
+	/// </summary>
+	static void PassTheWait()
+	{
+		var path = Path.Combine(Application.persistentDataPath, "league.bytes");
+		LeagueModel model;
+		using(var file = File.OpenRead(path))
+			model = Serializer.Deserialize<LeagueModel>(file);
+		model.nextMatchTicks = DateTime.UtcNow.Ticks;
+		using(var file = File.Create(path))
+			Serializer.Serialize(file, model);
+		Play.Restart();
+	}
+
+	[Fact]
+	public void CreatePlayReportWaitAndFinishALeague()
+	{
+		Play.Fresh();
+		Host.Start();
+		Host.Wait(1);
+		var shown = Play.Run("tap league-button.png", "tap flag-france.png", "show");
+		var league = LeagueController.instance;
+		Assert.Contains("\"Matches Remaining: 7\"", shown);
+		Assert.Contains("\"Wins\"", shown);
+		Assert.Contains("\"Points\"", shown);
+		foreach(var member in league.CreateListSortedByRank()) {
+			Assert.Contains("\"" + member.name + "\"", shown);
+			Assert.Contains(GameConstants.Instance.FlagsFilenames[member.flag], shown);
+		}
+		var opponent = league.NextOpponent();
+		Play.Run("tap play-button.png");
+		Assert.Equal("MatchScene", Application.loadedLevelName);
+		var parameters = MatchController.InitParameters;
+		Assert.Equal(MatchController.GameMode.GameModeLeague, parameters.gameMode);
+		Assert.Equal(opponent.flag, parameters.player2Flag);
+		Assert.Equal(opponent.difficulty, (int)parameters.difficulty);
+
+		Finish(2, 0);
+		shown = Play.Run("tap league-button.png", "show");
+		Assert.Equal(4, league.CreateListSortedByRank().Sum(m => m.wins));
+		Assert.Equal(1, league.HumanPlayer().wins);
+		Assert.Contains("\"Matches Remaining: 6\"", shown);
+		Assert.Contains("up-arrow.png", shown);
+		Assert.Contains("down-arrow.png", shown);
+		Assert.Contains("sprite clock-icon.png", shown);
+		Assert.Contains("\"59:5", shown);
+		Assert.Contains("\"Next Match will be active in 59 minutes and ", Play.Run("tap play-button.png", "show"));
+		Assert.Contains(" seconds! (Arcade mode is always active)\"", Host.Show());
+
+		PassTheWait();
+		Host.Start();
+		Host.Wait(1);
+		league = LeagueController.instance;
+		Assert.Contains("\"Matches Remaining: 6\"", Play.Run("tap league-button.png", "show"));
+		Play.Run("tap play-button.png");
+		Assert.Equal("MatchScene", Application.loadedLevelName);
+		while(league.MatchesRemaining() > 0) {
+			league.ReportGameScore(0, 2);
+			league.AdvanceToNextRound();
+		}
+		shown = Finish(2, 0);
+		Assert.True(league.isLeagueOver());
+		Assert.Contains("\"Tournament Completed! Ranking: " + (league.RankForMember(league.HumanPlayer()) + 1) + " Place\"", shown);
+
+		// The menu opens the league screen only while a league is in progress, so the finished one
+		// is built here the way Menu builds it.
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		new LeagueLayer().Init(Kit("Sprites"), Kit("Sprites2"), Kit("Fonts"));
+		Assert.True(Play.Shows("\"League complete\""));
+		Play.Run("tap restart-button.png");
+		Assert.Equal(0, league.MemberCount());
+	}
+
+	static UIToolkit Kit(string name)
+	{
+		return GameObject.Find("UIToolkit-" + name).GetComponent<UIToolkit>();
+	}
+
+	[Fact]
+	public void RankingIsByWinsThenPoints()
+	{
+		Play.Fresh();
+		var league = LeagueController.instance;
+		league.CreateLeagueWithFlag(0);
+		var members = league.CreateListSortedByRank();
+		members[7].wins = 2;
+		members[5].wins = 2;
+		members[5].points = 5;
+		members[3].points = 9;
+		var ranked = league.CreateListSortedByRank();
+		Assert.Equal(new[] { members[5], members[7], members[3] }, ranked.Take(3));
+		Assert.Equal(1, league.RankForMember(members[7]));
+		Assert.Equal(2, league.RankForMember(members[3]));
+	}
+
+	[Fact]
+	public void NextMatchOpensAnHourAfterTheLastOneStarted()
+	{
+		Play.Fresh();
+		var league = LeagueController.instance;
+		league.CreateLeagueWithFlag(0);
+		Assert.True(league.isNextMatchActive());
+		league.AdvanceToNextRound();
+		Assert.False(league.isNextMatchActive());
+		Assert.InRange(league.TimeTillNextMatchActive().TotalMinutes, 59.9, 60);
+		PassTheWait();
+		Assert.True(LeagueController.instance.isNextMatchActive());
+	}
+}
