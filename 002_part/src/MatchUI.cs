@@ -463,7 +463,7 @@ public class MatchUI : MonoBehaviour
     // Produces text like "15 - 30", with player 1 first.
     scoreLabel.text = GameScoreToString(player1Score, player2Score) + " - " + GameScoreToString(player2Score, player1Score);
     
-    onComplete();
+    StartCoroutine(DoShowScoreAnim(onComplete));
   }
 
   IEnumerator DoShowScoreAnim(OnCompleteDelegate onComplete)

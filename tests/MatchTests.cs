@@ -1,0 +1,119 @@
+using UnityEngine;
+using Xunit;
+using Mode = MatchController.GameMode;
+
+public class MatchTests
+{
+	static MatchController Match(Mode mode, PlayerInventory.Item difficulty = PlayerInventory.Item.HardModeItem)
+	{
+		MatchController.InitParameters = new MatchController.MatchParameters { gameMode = mode, difficulty = difficulty, player2Flag = 1 };
+		Play.Load("MatchScene");
+		return MatchController.Find();
+	}
+
+	/// <summary>
+	/// The ball bounces on the hitter's own half, so the point goes to the player due to return it.
+	/// </summary>
+	static void PointTo(MatchController match, MatchController.Player player)
+	{
+		match.activePlayer = player;
+		match.numShotsInPoint = 1;
+		match.ball.transform.position = new Vector3(0, 0, -5 * player.sideSign);
+		match.OnBallHitTable();
+	}
+
+	[Fact]
+	public void ServeIsReturnedAndTheMissedBallGivesTheAIThePoint()
+	{
+		Play.Fresh();
+		var match = Match(Mode.GameModeArcade);
+		Host.Wait(5);
+		Play.Run("paddle 0 -13.5");
+		Host.Wait(1);
+		Play.Run("paddle -0.5 -11");
+		Host.Wait(0.5f);
+		Play.Run("paddle 3.5 -11");
+		Host.Wait(4.5f);
+		Assert.Contains("Num shots in point1", Debug.lines);
+		Assert.Contains("points 0-1, games 0-0", Host.Show());
+		Assert.True(Play.Shows("text \"0\" ") && Play.Shows("text \"15\" "));
+		Assert.True(Play.Shows("text \"0 - 15\""));
+		Host.Wait(2);
+		Assert.Equal(-1, match.ServeSide);
+		Assert.True(match.isBallInGame);
+	}
+
+	[Theory]
+	[InlineData(Mode.GameModeArcade)]
+	[InlineData(Mode.GameModeLeague)]
+	[InlineData(Mode.GameModeTournament)]
+	public void PauseMenuResumesAndLeavesForTheMenu(Mode mode)
+	{
+		Play.Fresh();
+		Match(mode);
+		Play.Run("tap pause-button.png");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Play.Shows("button play-button.png") && Play.Shows("button menu-button.png"));
+		Assert.Equal(mode == Mode.GameModeArcade, Play.Shows("button restart-button.png"));
+		Play.Run("tap play-button.png");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.Shows("button menu-button.png"));
+		Play.Run("tap pause-button.png", "tap menu-button.png");
+		if(mode != Mode.GameModeArcade) {
+			Assert.True(Play.Shows("\"If you leave now"));
+			Play.Run("tap cancel-button.png");
+			Assert.False(Play.Shows("If you leave now"));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal("MatchScene", Application.loadedLevelName);
+			Play.Run("tap pause-button.png", "tap menu-button.png", "tap ok-button.png");
+		}
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FirstArcadeGameLostGivesFiftyAndACoinThenTheMenu()
+	{
+		Play.Fresh();
+		var match = Match(Mode.GameModeArcade);
+		Host.Wait(6);
+		match.score.player2GameScore = 1;
+		match.score.player2Score = 3;
+		PointTo(match, match.player2);
+		Host.Wait(3);
+		Assert.True(Play.Shows("you-lose.png"));
+		Host.Wait(4);
+		Assert.True(Play.Shows("\"First Arcade Game Complete!\""));
+		Assert.True(Play.Shows("\"Score: +50\"") && Play.Shows("\"Coins: +1\""));
+		Host.Wait(8);
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		Play.Restart();
+		var model = PlayerSettings.instance.Model;
+		Assert.Equal((50, 1, 1), (model.score, model.coins, model.arcadeGamesPlayed));
+	}
+
+	[Theory]
+	[InlineData(Mode.GameModeLeague, PlayerInventory.Item.MediumModeItem, 200, 2, true, "MenuScene")]
+	[InlineData(Mode.GameModeTournament, PlayerInventory.Item.EasyModeItem, 75, 1, false, "TournamentScene")]
+	public void WinRewardsThenTheNextScene(Mode mode, PlayerInventory.Item difficulty, int score, int coins, bool newRank, string next)
+	{
+		Play.Fresh();
+		if(mode == Mode.GameModeLeague) {
+			LeagueController.instance.CreateLeagueWithFlag(0);
+			LeagueController.instance.AdvanceToNextRound();
+		} else {
+			TournamentController.instance.CreateTournament(0, 0);
+		}
+		var match = Match(mode, difficulty);
+		Host.Wait(6);
+		match.score.player1GameScore = 1;
+		match.score.player1Score = 3;
+		PointTo(match, match.player1);
+		Host.Wait(7);
+		Assert.True(Play.Shows("\"You Won!\""));
+		Assert.True(Play.Shows("\"Score: +" + score + "\"") && Play.Shows("\"Coins: +" + coins + "\""));
+		Assert.Equal(newRank, Debug.lines.Contains("Analytics: PlayerReachedNewRank"));
+		Assert.Equal(score, PlayerSettings.instance.Model.score);
+		Host.Wait(8);
+		Assert.Equal(next, Application.loadedLevelName);
+	}
+}
