@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ProtoBuf;
 using ProtoModels;
 using UnityEngine;
@@ -9,22 +8,6 @@ using Xunit;
 
 public class LeagueTests
 {
-	/// <summary>
-	/// Ends the running match with that game score as MatchController does, and returns what shows
-	/// during the result dialog; then lets the dialog finish and the next scene load.
-	/// </summary>
-	static string Finish(int human, int ai)
-	{
-		var match = GameObject.Find("Match").GetComponent<MatchController>();
-		match.score.player1GameScore = human;
-		match.score.player2GameScore = ai;
-		typeof(MatchController).GetMethod("OnGameWon", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(match, null);
-		Host.Wait(2);
-		var shown = Host.Show();
-		Host.Wait(8);
-		return shown;
-	}
-
 	/// <summary>
 	/// Moves the saved league's next-match time to now, then restarts so the league is read again.
 	/// </summary>
@@ -63,7 +46,7 @@ public class LeagueTests
 		Assert.Equal(opponent.flag, parameters.player2Flag);
 		Assert.Equal(opponent.difficulty, (int)parameters.difficulty);
 
-		Finish(2, 0);
+		Play.Finish(2, 0);
 		shown = Play.Run("tap league-button.png", "show");
 		Assert.Equal(4, league.CreateListSortedByRank().Sum(m => m.wins));
 		Assert.Equal(1, league.HumanPlayer().wins);
@@ -86,7 +69,7 @@ public class LeagueTests
 			league.ReportGameScore(0, 2);
 			league.AdvanceToNextRound();
 		}
-		shown = Finish(2, 0);
+		shown = Play.Finish(2, 0);
 		Assert.True(league.isLeagueOver());
 		Assert.Contains("\"Tournament Completed! Ranking: " + (league.RankForMember(league.HumanPlayer()) + 1) + " Place\"", shown);
 

@@ -11,17 +11,6 @@ public class MatchTests
 		return MatchController.Find();
 	}
 
-	/// <summary>
-	/// The ball bounces on the hitter's own half, so the point goes to the player due to return it.
-	/// </summary>
-	static void PointTo(MatchController match, MatchController.Player player)
-	{
-		match.activePlayer = player;
-		match.numShotsInPoint = 1;
-		match.ball.transform.position = new Vector3(0, 0, -5 * player.sideSign);
-		match.OnBallHitTable();
-	}
-
 	[Fact]
 	public void ServeIsReturnedAndTheMissedBallGivesTheAIThePoint()
 	{
@@ -78,7 +67,7 @@ public class MatchTests
 		Host.Wait(6);
 		match.score.player2GameScore = 1;
 		match.score.player2Score = 3;
-		PointTo(match, match.player2);
+		Play.PointTo(match, match.player2);
 		Host.Wait(3);
 		Assert.True(Play.Shows("you-lose.png"));
 		Host.Wait(4);
@@ -103,17 +92,13 @@ public class MatchTests
 		} else {
 			TournamentController.instance.CreateTournament(0, 0);
 		}
-		var match = Match(mode, difficulty);
-		Host.Wait(6);
-		match.score.player1GameScore = 1;
-		match.score.player1Score = 3;
-		PointTo(match, match.player1);
-		Host.Wait(7);
-		Assert.True(Play.Shows("\"You Won!\""));
-		Assert.True(Play.Shows("\"Score: +" + score + "\"") && Play.Shows("\"Coins: +" + coins + "\""));
+		Match(mode, difficulty);
+		var shown = Play.Finish(2, 0);
+		Assert.Contains("\"You Won!\"", shown);
+		Assert.Contains("\"Score: +" + score + "\"", shown);
+		Assert.Contains("\"Coins: +" + coins + "\"", shown);
 		Assert.Equal(newRank, Debug.lines.Contains("Analytics: PlayerReachedNewRank"));
 		Assert.Equal(score, PlayerSettings.instance.Model.score);
-		Host.Wait(8);
 		Assert.Equal(next, Application.loadedLevelName);
 	}
 }

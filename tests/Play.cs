@@ -53,4 +53,34 @@ static class Play
 	{
 		return Host.Show().Contains(part);
 	}
+
+	/// <summary>
+	/// The ball bounces on the hitter's own half, so the point goes to the player due to return it.
+	/// </summary>
+	public static void PointTo(MatchController match, MatchController.Player player)
+	{
+		match.activePlayer = player;
+		match.numShotsInPoint = 1;
+		match.ball.transform.position = new Vector3(0, 0, -5 * player.sideSign);
+		match.OnBallHitTable();
+	}
+
+	/// <summary>
+	/// Plays the running match's last point so that it ends with that game score, and returns what
+	/// shows during the result dialog; then lets the dialog finish and the next scene load.
+	/// </summary>
+	public static string Finish(int human, int ai)
+	{
+		var match = MatchController.Find();
+		Host.Wait(6);
+		match.score.player1GameScore = human > ai ? human - 1 : human;
+		match.score.player2GameScore = human > ai ? ai : ai - 1;
+		match.score.player1Score = match.score.player2Score = 0;
+		(human > ai ? ref match.score.player1Score : ref match.score.player2Score) = 3;
+		PointTo(match, human > ai ? match.player1 : match.player2);
+		Host.Wait(7);
+		var shown = Host.Show();
+		Host.Wait(8);
+		return shown;
+	}
 }

@@ -1,22 +1,8 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class TournamentTests
 {
-	/// <summary>
-	/// Ends the running match with that game score as MatchController does, then lets the result
-	/// dialog finish and the next scene load.
-	/// </summary>
-	static void Finish(int human, int ai)
-	{
-		var match = GameObject.Find("Match").GetComponent<MatchController>();
-		match.score.player1GameScore = human;
-		match.score.player2GameScore = ai;
-		typeof(MatchController).GetMethod("OnGameWon", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(match, null);
-		Host.Wait(10);
-	}
-
 	static void Menu()
 	{
 		Play.Fresh();
@@ -51,7 +37,7 @@ public class TournamentTests
 			Assert.Contains("\"" + member.name + "\"", shown);
 		Assert.Contains("\"Forfit Tournament and go back?\"", Play.Run("tap back-arrow.png", "show"));
 		Play.Run("tap cancel-button.png", "tap play-button.png");
-		Finish(0, 2);
+		Play.Finish(0, 2);
 		Assert.Equal("TournamentScene", Application.loadedLevelName);
 		Assert.True(Play.Shows("\"Eliminated in the quarter-final\""));
 		Assert.Null(Host.FindButton("play-button.png"));
@@ -66,7 +52,7 @@ public class TournamentTests
 			Assert.Equal(MatchController.GameMode.GameModeTournament, parameters.gameMode);
 			Assert.Equal(opponent.flag, parameters.player2Flag);
 			Assert.Equal(opponent.difficulty, (int)parameters.difficulty);
-			Finish(2, 0);
+			Play.Finish(2, 0);
 			Assert.Equal("TournamentScene", Application.loadedLevelName);
 			Assert.Contains(tournament.HumanPlayer(), tournament.MembersInRound(round));
 		}
