@@ -34,6 +34,8 @@ public class LeagueTests
 		Assert.Contains("\"Matches Remaining: 7\"", shown);
 		Assert.Contains("\"Wins\"", shown);
 		Assert.Contains("\"Points\"", shown);
+		Assert.DoesNotContain("up-arrow.png", shown);
+		Assert.DoesNotContain("down-arrow.png", shown);
 		foreach(var member in league.CreateListSortedByRank()) {
 			Assert.Contains("\"" + member.name + "\"", shown);
 			Assert.Contains(GameConstants.Instance.FlagsFilenames[member.flag], shown);
@@ -50,6 +52,7 @@ public class LeagueTests
 		shown = Play.Run("tap league-button.png", "show");
 		Assert.Equal(4, league.CreateListSortedByRank().Sum(m => m.wins));
 		Assert.Equal(1, league.HumanPlayer().wins);
+		Assert.Equal((0, 0), (opponent.wins, opponent.points));
 		Assert.Contains("\"Matches Remaining: 6\"", shown);
 		Assert.Contains("up-arrow.png", shown);
 		Assert.Contains("down-arrow.png", shown);
@@ -73,18 +76,26 @@ public class LeagueTests
 		Assert.True(league.isLeagueOver());
 		Assert.Contains("\"Tournament Completed! Ranking: " + (league.RankForMember(league.HumanPlayer()) + 1) + " Place\"", shown);
 
-		// The menu opens the league screen only while a league is in progress, so the finished one
-		// is built here the way Menu builds it.
 		Assert.Equal("MenuScene", Application.loadedLevelName);
-		new LeagueLayer().Init(Kit("Sprites"), Kit("Sprites2"), Kit("Fonts"));
-		Assert.True(Play.Shows("\"League complete\""));
+		shown = Play.Run("tap league-button.png", "show");
+		Assert.Contains("\"League complete\"", shown);
+		Assert.Contains("\"Rank: " + (league.RankForMember(league.HumanPlayer()) + 1) + " place\"", shown);
 		Play.Run("tap restart-button.png");
 		Assert.Equal(0, league.MemberCount());
+		Assert.Contains("button flag-france.png", Play.Run("tap league-button.png", "show"));
 	}
 
-	static UIToolkit Kit(string name)
+	[Fact]
+	public void LeavingALeagueMatchGivesTheOpponentTheWin()
 	{
-		return GameObject.Find("UIToolkit-" + name).GetComponent<UIToolkit>();
+		Play.Fresh();
+		Host.Start();
+		Host.Wait(1);
+		Play.Run("tap league-button.png", "tap flag-france.png");
+		var opponent = LeagueController.instance.NextOpponent();
+		Play.Run("tap play-button.png", "tap pause-button.png", "tap menu-button.png", "tap ok-button.png");
+		Assert.Contains("\"Matches Remaining: 6\"", Play.Run("tap league-button.png", "show"));
+		Assert.Equal((1, 2), (opponent.wins, opponent.points));
 	}
 
 	[Fact]

@@ -44,7 +44,7 @@ public class LeagueController : BehaviourSingleton<LeagueController> {
 		model.members.Add(new LeagueMemberDAO { name = "You", flag = flag, isHuman = true });
 		List<int> flags = RandomFlagsExcept(flag, 7);
 		for(int i = 0; i < flags.Count; i++) {
-			model.members.Add(new LeagueMemberDAO { name = GameConstants.Instance.CountryNames[flags[i]], flag = flags[i], difficulty = 1 + i % 3 });
+			model.members.Add(new LeagueMemberDAO { name = GameConstants.Instance.CountryNames[flags[i]], flag = flags[i], difficulty = 1 + i % 3, prevRank = i + 1 });
 		}
 		Save();
 	}
@@ -88,12 +88,12 @@ public class LeagueController : BehaviourSingleton<LeagueController> {
 
 	public bool isLeagueInProgress()
 	{
-		return MemberCount() > 0 && !isLeagueOver();
+		return MemberCount() > 0;
 	}
 
 	public bool isNextMatchActive()
 	{
-		return isLeagueInProgress() && System.DateTime.UtcNow.Ticks >= Model.nextMatchTicks;
+		return isLeagueInProgress() && !isLeagueOver() && System.DateTime.UtcNow.Ticks >= Model.nextMatchTicks;
 	}
 
 	public System.TimeSpan TimeTillNextMatchActive()
@@ -123,7 +123,8 @@ public class LeagueController : BehaviourSingleton<LeagueController> {
 
 	/// <summary>
 	/// Starts the human's match of the current round: plays the round's AI pairs (best of three
-	/// games, the stronger side more likely to win) and opens the next round an hour from now.
+	/// games, the stronger side more likely to win), credits the human's opponent with a 0-2 win
+	/// until the result is reported, and opens the next round an hour from now.
 	/// </summary>
 	public void AdvanceToNextRound()
 	{
@@ -141,20 +142,24 @@ public class LeagueController : BehaviourSingleton<LeagueController> {
 				(winner == a ? b : a).points += Random.Range(0, 2);
 			}
 		}
+		LeagueMemberDAO opponent = NextOpponent();
+		opponent.wins++;
+		opponent.points += 2;
 		model.round++;
 		model.nextMatchTicks = System.DateTime.UtcNow.AddHours(1).Ticks;
 		Save();
 	}
 
 	/// <summary>
-	/// Result of the human's match, which AdvanceToNextRound already counted as started.
+	/// Result of the human's match, in place of the 0-2 loss that AdvanceToNextRound credited.
 	/// </summary>
 	public void ReportGameScore(int human, int opponent)
 	{
 		LeagueMemberDAO humanMember = HumanPlayer();
 		LeagueMemberDAO opponentMember = Model.members[OpponentIndex(0, model.round - 1)];
 		humanMember.points += human;
-		opponentMember.points += opponent;
+		opponentMember.points += opponent - 2;
+		opponentMember.wins--;
 		(human > opponent ? humanMember : opponentMember).wins++;
 		Save();
 	}

@@ -137,7 +137,7 @@ public class LeagueLayer : LayerBase {
 		//***right match contents
 		LeagueMemberDAO humanMemberDAO = league.HumanPlayer();
 		// time, clockOnButton and clockWithTime are only created in this branch. Update
-		// dereferences them only after the isLeagueInProgress check passes.
+		// dereferences them only while the league is in progress and not over.
 		if(!league.isLeagueOver())
 		{
 			UISprite vsString = sprites.addSprite( "vs-string.png", 0, 0 );
@@ -263,7 +263,7 @@ public class LeagueLayer : LayerBase {
 	public void Update()
 	{
 		LeagueController league = LeagueController.instance;
-		if(!league.isLeagueInProgress())
+		if(!league.isLeagueInProgress() || league.isLeagueOver())
 		{
 			return;
 		}
