@@ -32,6 +32,35 @@ public class MatchTests
 		Assert.True(match.isBallInGame);
 	}
 
+	static string Paddle(float x, float z)
+	{
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "paddle {0} {1}", x, z);
+	}
+
+	[Fact]
+	public void ExpertReturnsAWideServeButMissesADeepShotToTheFarCorner()
+	{
+		Play.Fresh();
+		var match = Match(Mode.GameModeArcade);
+		var ball = match.ball.transform;
+		Host.Wait(5);
+		Play.Run("paddle 0.5 -13.5");
+		Host.Wait(1);
+		Play.Run("paddle 0 -11");
+		while(!(match.ballHitOpponentSide && match.activePlayer == match.player1))
+			Engine.Frame();
+		float y;
+		do {
+			y = ball.position.y;
+			Play.Run(Paddle(ball.position.x - 0.15f, ball.position.z - 0.5f));
+		} while(ball.position.y > y || y > 1.8f);
+		Play.Run(Paddle(ball.position.x + 0.15f, ball.position.z + 0.8f));
+		Host.Wait(3);
+		Assert.Contains("Num shots in point2", Debug.lines);
+		Assert.DoesNotContain("Num shots in point3", Debug.lines);
+		Assert.Contains("points 1-0, games 0-0", Host.Show());
+	}
+
 	[Theory]
 	[InlineData(Mode.GameModeArcade)]
 	[InlineData(Mode.GameModeLeague)]

@@ -22,9 +22,9 @@ public class AIPlayerController : PlayerBase {
 	public void SetDifficulty(PlayerInventory.Item difficulty)
 	{
 		int level = (int)difficulty;
-		speed = 1.5f + 2.5f*level;
+		speed = 1f + 1.5f*level;
 		reach = 0.5f + 0.5f*level;
-		aimError = 1.2f - 0.35f*level;
+		aimError = 1.8f - 0.4f*level;
 	}
 	
 	override public void StartServe()
