@@ -129,6 +129,11 @@ public static class Host
 			foreach(var text in toolkit.texts.Where(t => !t.hidden && t.color.a > 0 && t.text != string.Empty))
 				lines.Add("text \"" + text.text + "\" " + Format(RectOf(text.position, text.width, text.height)));
 		}
+		if(Camera.main != null)
+			lines.Add("Main Camera " + Camera.main.transform.position);
+		var hand = GameObject.Find("Hand");
+		if(hand != null && hand.renderer.enabled)
+			lines.Add("Hand " + hand.transform.position);
 		var match = GameObject.Find("Match");
 		if(match != null) {
 			var score = match.GetComponent<MatchController>().score;

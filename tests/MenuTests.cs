@@ -5,11 +5,20 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void FirstMenuShowsTheTutorialHandOnce()
+	public void FirstMenuShowsTheTutorialHandAndThePromotionTipOnce()
 	{
 		Play.Fresh();
 		Play.Load("MenuScene");
 		Assert.True(Play.Shows("sprite hand.png"));
+		Assert.False(Play.Shows("dialog.png"));
+		Play.Fresh();
+		System.Environment.SetEnvironmentVariable("PROMOTION_MESSAGE", "Two cups free this week");
+		try {
+			Play.Load("MenuScene");
+		} finally {
+			System.Environment.SetEnvironmentVariable("PROMOTION_MESSAGE", null);
+		}
+		Assert.True(Play.Shows("\"Two cups free this week\""));
 		Play.Restart();
 		Assert.True(PlayerSettings.instance.Model.shownMainMenuTutorial);
 		Play.Load("MenuScene");
