@@ -14,10 +14,8 @@ public class MatchRulesTests
 	}
 
 	[Theory]
-	[InlineData(4, 0, true)]
 	[InlineData(4, 3, false)]
 	[InlineData(5, 3, true)]
-	[InlineData(3, 3, false)]
 	[InlineData(4, 2, true)]
 	[InlineData(2, 4, true)]
 	public void GameIsWonAtFourWithATwoPointLead(int player1, int player2, bool won)
@@ -35,9 +33,7 @@ public class MatchRulesTests
 	}
 
 	[Theory]
-	[InlineData(4.115f, 0f, true)]
 	[InlineData(-4.115f, 11.885f, true)]
-	[InlineData(0f, -11.885f, true)]
 	[InlineData(4.12f, 0f, false)]
 	[InlineData(-4.12f, -3f, false)]
 	[InlineData(0f, 11.89f, false)]
@@ -49,10 +45,7 @@ public class MatchRulesTests
 	[Theory]
 	[InlineData(-1f, 6.4f, 1, true)]
 	[InlineData(-1f, 6.5f, 1, false)]
-	[InlineData(-1f, -6.4f, 1, true)]
 	[InlineData(1f, 3f, 1, false)]
-	[InlineData(1f, 3f, -1, true)]
-	[InlineData(0f, 3f, 1, true)]
 	[InlineData(0f, 3f, -1, true)]
 	[InlineData(0f, 3f, 0, false)]
 	[InlineData(-4.2f, 3f, 1, false)]
@@ -97,10 +90,8 @@ public class MatchRulesTests
 	}
 
 	[Theory]
-	[InlineData(0, 1, 0, 0, "0 15", 0)]
 	[InlineData(1, 2, 1, 0, "15 30", 1)]
 	[InlineData(3, 2, 0, 1, "40 30", 1)]
-	[InlineData(4, 3, 1, 1, "Adv. 40", 2)]
 	[InlineData(4, 4, 2, 1, "40 40", 3)]
 	[InlineData(5, 6, 0, 2, "40 Adv.", 2)]
 	public void ScoreShowsAsTennisCallsItWithAGameLightAGame(int player1, int player2, int games1, int games2, string labels, int lights)

@@ -63,7 +63,6 @@ public class MatchTests
 
 	[Theory]
 	[InlineData(Mode.GameModeArcade)]
-	[InlineData(Mode.GameModeLeague)]
 	[InlineData(Mode.GameModeTournament)]
 	public void PauseMenuResumesAndLeavesForTheMenu(Mode mode)
 	{

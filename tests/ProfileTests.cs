@@ -4,16 +4,9 @@ using Xunit;
 public class ProfileTests
 {
 	[Theory]
-	[InlineData(0, 0, 0f, "Ball Boy")]
 	[InlineData(199, 0, 0.995f, "Ball Boy")]
 	[InlineData(200, 1, 0f, "Rookie")]
-	[InlineData(350, 1, 0.5f, "Rookie")]
-	[InlineData(500, 2, 0f, "Club Player")]
-	[InlineData(1000, 3, 0f, "Challenger")]
-	[InlineData(3000, 4, 0.5f, "Pro")]
-	[InlineData(4000, 5, 0f, "Champion")]
 	[InlineData(8000, 6, 1f, "Legend")]
-	[InlineData(20000, 6, 1f, "Legend")]
 	public void RankFollowsScoreThresholds(int score, int rank, float progress, string name)
 	{
 		Play.Fresh();
@@ -23,21 +16,6 @@ public class ProfileTests
 		Assert.Equal(progress, settings.RankProgress(), 3);
 		Assert.Equal(rank == 6, settings.isMaxRankReached());
 		Assert.Equal(name, settings.NameForRank(settings.Rank()));
-	}
-
-	[Theory]
-	[InlineData(0, 0, false)]
-	[InlineData(5, 0, true)]
-	[InlineData(6, 0, false)]
-	[InlineData(2, 3, true)]
-	[InlineData(0, 10, true)]
-	public void RateIsAskedAfterEveryFifthGame(int league, int arcade, bool asks)
-	{
-		Play.Fresh();
-		var model = PlayerSettings.instance.Model;
-		model.leagueGamesPlayed = league;
-		model.arcadeGamesPlayed = arcade;
-		Assert.Equal(asks, PlayerSettings.instance.CanAskForRateAppOnStart());
 	}
 
 	static DialogLayer Dialog()

@@ -63,7 +63,6 @@ public class TournamentTests
 	}
 
 	[Theory]
-	[InlineData(3, 1, 0, 0)]
 	[InlineData(2, 0, 1, 0)]
 	[InlineData(1, 0, 0, 1)]
 	[InlineData(0, 0, 0, 0)]

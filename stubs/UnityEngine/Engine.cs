@@ -209,18 +209,17 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
-		public static float time { get { return (float)now; } }
 		public static int frameCount { get; internal set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319
+		Escape = 27
 	}
 
 	public enum TouchPhase
 	{
-		Began, Moved, Stationary, Ended, Canceled
+		Ended = 3
 	}
 
 	public struct Touch
@@ -237,7 +236,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static int touchCount { get { return touchList.Length; } }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 

@@ -27,11 +27,6 @@ namespace UnityEngine
 					c.destroyed = true;
 				go.components.Clear();
 			}
-			else if (obj is Component c)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			}
 			else
 				obj.destroyed = true;
 		}
@@ -138,29 +133,14 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
-		Transform parentTransform;
 
 		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
-		public Transform parent
-		{
-			get { return parentTransform; }
-			set
-			{
-				parentTransform?.children.Remove(this);
-				parentTransform = value;
-				value?.children.Add(this);
-			}
-		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform Find(string name)
 		{
@@ -195,13 +175,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, System.Reflection.BindingFlags.DoNotWrapExceptions, null, null, null));
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Engine.coroutines)
-				if (co.owner == this)
-					co.done = true;
 		}
 	}
 }

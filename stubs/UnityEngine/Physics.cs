@@ -50,7 +50,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public Vector3 velocity;
 	}
 
 	public class Material : Object
@@ -70,7 +69,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
