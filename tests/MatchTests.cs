@@ -47,8 +47,9 @@ public class MatchTests
 		Play.Run("paddle 0.5 -13.5");
 		Host.Wait(1);
 		Play.Run("paddle 0 -11");
-		while(!(match.ballHitOpponentSide && match.activePlayer == match.player1))
+		for(int frame = 0; frame < 300 && !(match.ballHitOpponentSide && match.activePlayer == match.player1); frame++)
 			Engine.Frame();
+		Assert.True(match.ballHitOpponentSide, "the expert returns the serve");
 		float y;
 		do {
 			y = ball.position.y;
