@@ -32,6 +32,19 @@ public class MatchTests
 		Assert.True(match.isBallInGame);
 	}
 
+	[Fact]
+	public void SwingSpeedIsTheMoveOverTheFrameTime()
+	{
+		Play.Fresh();
+		Match(Mode.GameModeArcade);
+		Host.Wait(5);
+		Play.Run("paddle 0.4 -12.5");
+		Host.Wait(1);
+		Play.Run("paddle 0.4 -12", "paddle 0.4 -11.5");
+		// Half a metre in a frame of 1/60 s.
+		Assert.Contains(Debug.lines, line => line.StartsWith("Speed: ") && line.EndsWith(", 30.0)"));
+	}
+
 	static string Paddle(float x, float z)
 	{
 		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "paddle {0} {1}", x, z);

@@ -339,7 +339,7 @@ public class MatchUI : MonoBehaviour
     player1ScoreLabel.pixelsFromTopLeft((int)((-flag1.localPosition.y + flag1.height + gap + textureInfo.sourceSize.y * 1.2f) / UI.scaleFactor), (int)((flag1.localPosition.x + gap * UI.scaleFactor) / UI.scaleFactor));
 
     var flag2 = spritesToolkit.addSprite(GameConstants.Instance.FlagsFilenames[player2Flag]);
-    flag2.pixelsFromTopLeft((int)(-flag1.localPosition.y / UI.scaleFactor), (int)((Screen.width - flag2.width + gap) / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
+    flag2.pixelsFromTopLeft((int)(-flag1.localPosition.y / UI.scaleFactor), (int)((Screen.width - flag2.width - gap) / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
 
     player2Lights.CreateCenteredOnPosition(new Vector2((flag2.localPosition.x + flag2.width * 0.5f) / UI.scaleFactor, (-flag2.localPosition.y + UI.scaleFactor * gap + flag2.height + textureInfo.sourceSize.y * 0.5f) / UI.scaleFactor), spritesToolkit);
     player2ScoreLabel.pixelsFromTopLeft((int)((-flag2.localPosition.y + flag2.height + gap + textureInfo.sourceSize.y * 1.2f) / UI.scaleFactor), (int)((flag2.localPosition.x + (flag2.width - player2ScoreLabel.width) * 0.5f) / UI.scaleFactor));

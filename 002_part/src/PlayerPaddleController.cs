@@ -237,7 +237,7 @@ public class PlayerPaddleController : PlayerBase {
 		
 		setRotationFromPosition(newPosition);
 		
-		AddPositionToMovementQueue(newPosition, Time.fixedDeltaTime);
+		AddPositionToMovementQueue(newPosition, Time.deltaTime);
 
 		CheckIfBallTunneledThrough();
 	}

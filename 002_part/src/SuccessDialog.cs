@@ -54,7 +54,7 @@ public class SuccessDialog : LayerBase
 
 	public void SetCoins(int coinCount)
 	{
-		float num = 0f;
+		float num = 10f;
 		string text = "Coins: +" + coinCount;
 		// The new text changes the width, so the line is centered again.
 		this.coins.text = text;
@@ -73,7 +73,7 @@ public class SuccessDialog : LayerBase
 
 	public void SetScore(int scoreNum)
 	{
-		float num = 5f;
+		float num = 10f;
 		this.futura19.wrapMode = UITextLineWrapMode.None;
 		this.score.text = "Score: +" + scoreNum;
 		this.score.pixelsFromTopLeft((int)((-this.progressBck.localPosition.y + this.progressBck.height) / UI.scaleFactor + num), (int)((this.dialog.localPosition.x + (this.dialog.width - this.score.width) * 0.5f) / UI.scaleFactor));
