@@ -22,7 +22,7 @@ public sealed class AdsProtoSerializer : TypeModel {
     static void Write(AdConfigModel obj, ProtoWriter dest) {
         // Only the exact type is accepted, and a subclass throws. Its extra members would have no
         // field numbers here and would be dropped.
-        if((object)obj.GetType() != (object)typeof(AdConfigModel))
+        if(obj.GetType() != typeof(AdConfigModel))
             TypeModel.ThrowUnexpectedSubtype(typeof(AdConfigModel), obj.GetType());
         { string val = obj.actionLink;
             // A null string is not written at all. On read, the absent field leaves whatever value
@@ -64,29 +64,29 @@ public sealed class AdsProtoSerializer : TypeModel {
         } { float val = obj.weight;
             // Zero is skipped to save space. Negative zero compares equal to 0 and is skipped too.
             // Non-zero floats always take a 4-byte Fixed32 payload.
-            if(val != (float)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Fixed32, dest);
                 ProtoWriter.WriteSingle(val, dest);
             }
         } { float val = obj.minWeight;
-            if(val != (float)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Fixed32, dest);
                 ProtoWriter.WriteSingle(val, dest);
             }
         } { int val = obj.impressionsToMinWeight;
             // Int32 is written as a plain varint. A negative count still encodes, but it costs 10
             // bytes on the wire.
-            if(val != (int)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
         } { int val = obj.clicksToMinWeight;
-            if(val != (int)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
         } { int val = obj.groupIndex;
-            if(val != (int)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
@@ -225,7 +225,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         return obj;
     }
     static void Write(InAppAdsModel obj, ProtoWriter dest) {
-        if((object)obj.GetType() != (object)typeof(InAppAdsModel))
+        if(obj.GetType() != typeof(InAppAdsModel))
             TypeModel.ThrowUnexpectedSubtype(typeof(InAppAdsModel), obj.GetType());
         { List<AdConfigModel> val = obj.adConfig;
             if(val != null) {
@@ -244,7 +244,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         } { long val = obj.secondsTillPoll;
             // The poll interval is a 64-bit varint. Zero is omitted, so an absent field reads back
             // as zero.
-            if(val != (long)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt64(val, dest);
             }
@@ -347,7 +347,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         return obj;
     }
     static void Write(AdLogModel obj, ProtoWriter dest) {
-        if((object)obj.GetType() != (object)typeof(AdLogModel))
+        if(obj.GetType() != typeof(AdLogModel))
             TypeModel.ThrowUnexpectedSubtype(typeof(AdLogModel), obj.GetType());
         { string val = obj.adLink;
             if(val != null) {
@@ -355,12 +355,12 @@ public sealed class AdsProtoSerializer : TypeModel {
                 ProtoWriter.WriteString(val, dest);
             }
         } { int val = obj.timesShown;
-            if(val != (int)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
         } { int val = obj.timesClicked;
-            if(val != (int)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt32(val, dest);
             }
@@ -416,7 +416,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         return obj;
     }
     static void Write(InAppAdsLogModel obj, ProtoWriter dest) {
-        if((object)obj.GetType() != (object)typeof(InAppAdsLogModel))
+        if(obj.GetType() != typeof(InAppAdsLogModel))
             TypeModel.ThrowUnexpectedSubtype(typeof(InAppAdsLogModel), obj.GetType());
         { List<AdLogModel> val = obj.adLog;
             if(val != null) {
@@ -430,7 +430,7 @@ public sealed class AdsProtoSerializer : TypeModel {
         } { long val = obj.lastSuccessfullsuccessPollUnixTimestamp;
             // The timestamp is a 64-bit varint and zero is omitted. A reader therefore cannot tell
             // "never polled" from an explicit 0.
-            if(val != (long)0) {
+            if(val != 0) {
                 ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
                 ProtoWriter.WriteInt64(val, dest);
             }
@@ -522,7 +522,7 @@ public sealed class AdsProtoSerializer : TypeModel {
     }
     protected override int GetKeyImpl(Type type) {
         // Returns -1 for a type that is not listed in knownTypes.
-        return global::System.Array.IndexOf(knownTypes, type);
+        return Array.IndexOf(knownTypes, type);
     }
     protected override void Serialize(int key, object value, ProtoWriter dest) {
         switch (key) {

@@ -524,7 +524,7 @@ public class MatchController : MonoBehaviour
 			int playerRank = league.RankForMember(league.HumanPlayer());
 			// playerRank is zero-based. With 8 members, rank 0 gives (int)(6 + 2) * 100 = 800 and
 			// rank 7 gives (int)(0.75 + 2) * 100 = 200.
-			scoreGain = (int)(6 * (float)(league.MemberCount() - (int)playerRank) / (float)league.MemberCount() + 2) * 100;
+			scoreGain = (int)(6 * (float)(league.MemberCount() - playerRank) / league.MemberCount() + 2) * 100;
 			msg = "Tournament Completed! Ranking: " + (playerRank + 1) + " Place";
 			Analytics.instance.ReportLeagueFinish(playerRank, league);
 			coinGain = 1;

@@ -167,8 +167,8 @@ public class Menu : MonoBehaviour {
         Vector3 scale = bg.scale;
         // Stretches the background to cover the screen and never shrinks it. For example, a 1280
         // px wide screen over a 1024 px sprite gives x scale 1.25.
-        scale.x = Mathf.Max(((float)Screen.width / (float)(bg.width)), 1);
-        scale.y = Mathf.Max(((float)Screen.height / (float)(bg.height)), 1);
+        scale.x = Mathf.Max(Screen.width / bg.width, 1);
+        scale.y = Mathf.Max(Screen.height / bg.height, 1);
         bg.scale = scale;
 
         mainMenuLayer = new MainMenuLayer();

@@ -46,8 +46,8 @@ public class TournamentMain : MonoBehaviour {
 		Vector3 scale = bg.scale;
 		// Stretches only, never shrinks: a 1024-wide image on a 2048-wide screen gets scale 2, on
 		// a 800-wide screen stays 1.
-		scale.x = Mathf.Max(((float)Screen.width/bg.width),1);
-		scale.y = Mathf.Max(((float)Screen.height/bg.height),1);
+		scale.x = Mathf.Max(Screen.width/bg.width,1);
+		scale.y = Mathf.Max(Screen.height/bg.height,1);
 		bg.scale = scale;
 
 		dialog.onDialogDone += delegate(bool success) {
