@@ -106,11 +106,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new AdConfigModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { AdConfigModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.actionLink = val;
+                            obj.actionLink = val;
                         }
                     }
                     continue;
@@ -120,7 +120,7 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new AdConfigModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { AdConfigModel __objectValue = obj;
+                    {
                         ActionLinkType val = default(ActionLinkType);
                         int rawValue = source.ReadInt32();
                         // Only wire values 0 and 1 are accepted. Any other number throws rather
@@ -136,7 +136,7 @@ public sealed class AdsProtoSerializer : TypeModel {
                                 source.ThrowEnumException(typeof(ActionLinkType), rawValue);
                                 break;
                         }
-                        __objectValue.linkType = val;
+                        obj.linkType = val;
                     }
                     continue;
                 
@@ -145,11 +145,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new AdConfigModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { AdConfigModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.iconImage = val;
+                            obj.iconImage = val;
                         }
                     }
                     continue;
@@ -159,11 +159,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new AdConfigModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { AdConfigModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.badgeImage = val;
+                            obj.badgeImage = val;
                         }
                     }
                     continue;
@@ -269,13 +269,13 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new InAppAdsModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { InAppAdsModel __objectValue = obj;
+                    {
                         // An existing list is appended to, not replaced. Deserializing into a
                         // populated object merges the elements.
-                        List<AdConfigModel> oldVal = __objectValue.adConfig;
-                        List<AdConfigModel> newVal = oldVal;
-                        if(oldVal == null) {
-                            oldVal = new List<AdConfigModel>();
+                        List<AdConfigModel> list = obj.adConfig;
+                        List<AdConfigModel> existingList = list;
+                        if(list == null) {
+                            list = new List<AdConfigModel>();
                         }
                         // Repeated entries usually arrive back to back. The do-while reads them
                         // all in one pass. If entries of the same field are split by other fields,
@@ -287,13 +287,13 @@ public sealed class AdsProtoSerializer : TypeModel {
                             // elements never share state.
                             AdConfigModel item = AdsProtoSerializer.Read((AdConfigModel)null, source);
                             ProtoReader.EndSubItem(__token, source);
-                            oldVal.Add(item);
+                            list.Add(item);
                         } while (source.TryReadFieldHeader(fieldNum));
                         
                         // The list is assigned back only when it was created here. An existing
                         // list was already filled in place.
-                        if((object)newVal != (object)oldVal)
-                             __objectValue.adConfig = oldVal;
+                        if(existingList != list)
+                             obj.adConfig = list;
                     }
                     continue;
                 
@@ -310,11 +310,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new InAppAdsModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { InAppAdsModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.serverURL = val;
+                            obj.serverURL = val;
                         }
                     }
                     continue;
@@ -324,11 +324,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new InAppAdsModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { InAppAdsModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.campaignName = val;
+                            obj.campaignName = val;
                         }
                     }
                     continue;
@@ -375,11 +375,11 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new AdLogModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { AdLogModel __objectValue = obj;
+                    {
                         string val;
                         val = source.ReadString();
                         if(val != null) {
-                            __objectValue.adLink = val;
+                            obj.adLink = val;
                         }
                     }
                     continue;
@@ -445,24 +445,24 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new InAppAdsLogModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    { InAppAdsLogModel __objectValue = obj;
+                    {
                         // Like adConfig above, existing adLog entries are kept and the decoded
                         // entries are appended after them.
-                        List<AdLogModel> oldVal = __objectValue.adLog;
-                        List<AdLogModel> newVal = oldVal;
-                        if(oldVal == null) {
-                            oldVal = new List<AdLogModel>();
+                        List<AdLogModel> list = obj.adLog;
+                        List<AdLogModel> existingList = list;
+                        if(list == null) {
+                            list = new List<AdLogModel>();
                         }
                         int fieldNum = source.FieldNumber;
                         do {
                             SubItemToken __token = ProtoReader.StartSubItem(source);
                             AdLogModel item = AdsProtoSerializer.Read((AdLogModel)null, source);
                             ProtoReader.EndSubItem(__token, source);
-                            oldVal.Add(item);
+                            list.Add(item);
                         } while (source.TryReadFieldHeader(fieldNum));
                         
-                        if((object)newVal != (object)oldVal)
-                             __objectValue.adLog = oldVal;
+                        if(existingList != list)
+                             obj.adLog = list;
                     }
                     continue;
                 
