@@ -68,7 +68,6 @@ public class LeagueLayer : LayerBase {
 
 	void CreateMatchDisplay()
 	{
-		float sideSpace = 10.0f;
 		// This is the height of the top band that holds the match panel. CreateLeagueList starts
 		// the table at the same fraction, so the two must change together. 640 px gives 217.
 		float yheight = Screen.height * 0.3390625f;

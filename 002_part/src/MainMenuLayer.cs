@@ -217,11 +217,9 @@ public class MainMenuLayer : LayerBase
 		tournamentExclamationBadge = CreateExclamationBadgeOn(tournamentButton);
 
 		//ad panel
-		float adPanelX = Screen.width - 10 * UI.scaleFactor;
 		// The ad strip's height is capped at 0.8 of the league button's height. It runs from the
 		// rate button's x to the right edge.
 		float adPanelHeight = Mathf.Min(Screen.height + leagueButton.localPosition.y - leagueButton.height * 0.5f - 10 * UI.scaleFactor, leagueButton.height * 0.8f);
-		float adPanelY = 110 * UI.scaleFactor;
 		Rect stackPanelRect;
 		stackPanelRect = new Rect();
 		stackPanelRect.yMax = Screen.height * 0.999f;

@@ -195,8 +195,6 @@ public class MatchUI : MonoBehaviour
     letLabel.hidden = true;
 
 
-    var desiredHandWidth = 0.75f;
-
     topy = gap + 50;
     var textureInfo = spritesToolkit.textureInfoForFilename("score-card-background.png");
 
@@ -278,12 +276,10 @@ public class MatchUI : MonoBehaviour
   void createUIBig(int player1Flag, int player2Flag)
   {
     var gap = 2f;
-    var desiredHandWidth = 0.75f;
 
     var xOffset = gap;
 
     player1Bck = spritesToolkit.addSprite("score-card-background.png");
-    var bckTextureInfo = spritesToolkit.textureInfoForFilename("score-card-background.png");
     player1Bck.pixelsFromTopLeft((int)topy, 0, UIyAnchor.Top, UIxAnchor.Left);
     var player2Bck = spritesToolkit.addSprite("score-card-background.png");
     // Mirrored horizontally and anchored at the right screen edge, so player 2's card faces player
@@ -318,7 +314,6 @@ public class MatchUI : MonoBehaviour
   void createUISmall(int player1Flag, int player2Flag)
   {
     var gap = 2;
-    var desiredHandWidth = 0.75f;
 
     player1ScoreLabel = font.addTextInstance("0");
     player1ScoreLabel.alignMode = UITextAlignMode.Left;
