@@ -37,7 +37,7 @@ public class AdsSerializerTests
 	[Fact]
 	public void AdLogSurvivesARoundTrip()
 	{
-		var log = new InAppAdsLogModel { lastSuccessfullsuccessPollUnixTimestamp = 1700000000123, adLog = new List<AdLogModel> {
+		var log = new InAppAdsLogModel { lastSuccessfulPollUnixTimestamp = 1700000000123, adLog = new List<AdLogModel> {
 			new AdLogModel { adLink = "market://a", timesShown = 12, timesClicked = 3 },
 			new AdLogModel { adLink = "app://b", timesShown = 200000 } } };
 		Assert.Equal(Json(log), Json(Read<InAppAdsLogModel>(Write(log))));

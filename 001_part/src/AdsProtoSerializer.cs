@@ -427,7 +427,7 @@ public sealed class AdsProtoSerializer : TypeModel {
                     ProtoWriter.EndSubItem(__seqToken, dest);
                 }
             }
-        } { long val = obj.lastSuccessfullsuccessPollUnixTimestamp;
+        } { long val = obj.lastSuccessfulPollUnixTimestamp;
             // The timestamp is a 64-bit varint and zero is omitted. A reader therefore cannot tell
             // "never polled" from an explicit 0.
             if(val != 0) {
@@ -471,7 +471,7 @@ public sealed class AdsProtoSerializer : TypeModel {
                         obj = new InAppAdsLogModel();
                         ProtoReader.NoteObject(obj, source);
                     }
-                    obj.lastSuccessfullsuccessPollUnixTimestamp = source.ReadInt64();
+                    obj.lastSuccessfulPollUnixTimestamp = source.ReadInt64();
                     continue;
                 
             }

@@ -3,6 +3,6 @@ using System.Collections.Generic;
 namespace ProtoModels {
 	public class InAppAdsLogModel {
 		public List<AdLogModel> adLog;
-		public long lastSuccessfullsuccessPollUnixTimestamp;
+		public long lastSuccessfulPollUnixTimestamp;
 	}
 }

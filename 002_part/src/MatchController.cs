@@ -124,14 +124,14 @@ public class MatchController : MonoBehaviour
 		get { return this.ballInGame; }
 	}
 
-	private bool shouldShowRateWhenewerPossible(){
+	private bool shouldShowRateWheneverPossible(){
 		return PlayerSettings.instance.CanAskForRateAppOnStart ();
 	}
 
 	void OnApplicationPause(bool paused) {
 		// Acts only on resume, showing the rate layer if allowed and the pause menu otherwise.
 		if(!paused){
-			if(this.shouldShowRateWhenewerPossible()){
+			if(this.shouldShowRateWheneverPossible()){
 				this.ui.showRateLayer();
 			}else{
 				this.ui.showPauseMenu();
@@ -471,7 +471,7 @@ public class MatchController : MonoBehaviour
 	private void OnGameWonComplete()
 	{
 		// The rate request is offered only to a winner.
-		if(this.shouldShowRateWhenewerPossible() && this.isPlayerWinner){
+		if(this.shouldShowRateWheneverPossible() && this.isPlayerWinner){
 			this.ui.showRateLayer();
 		}else{
 			this.LoadNextLevel();
@@ -573,7 +573,7 @@ public class MatchController : MonoBehaviour
 				dest = playerSettings.RankProgress();
 			}
 
-			this.ui.ShowSccessDialog(msg, scoreGain, coinGain, progress, dest, new MatchUI.OnCompleteDelegate(()=>{
+			this.ui.ShowSuccessDialog(msg, scoreGain, coinGain, progress, dest, new MatchUI.OnCompleteDelegate(()=>{
 				this.OnGameWonComplete();
 			}));
 		}else{

@@ -67,7 +67,7 @@ public class PlayerPaddleController : PlayerBase {
 		maxPaddleRotation = 90;
 		
 	    speedRange = new Vector3Range();
-		// Backward z speed is capped at -1. ColideWithBall ignores any negative z speed.
+		// Backward z speed is capped at -1. CollideWithBall ignores any negative z speed.
 		speedRange.min = new Vector3(-15, 0, -1);
 		speedRange.max = new Vector3(15, 0, 60);
 		
@@ -280,12 +280,12 @@ public class PlayerPaddleController : PlayerBase {
 			
 			RaycastHit hit;
 			if(diff.sqrMagnitude > 0.0f && rigidbody.collider.Raycast(new Ray(ballPos, diff), out hit, m)) {
-				ColideWithBall();
+				CollideWithBall();
 			} else {
 				var diff2 = mePos - prevMyPosition;
 				diff2.Normalize();
 				if(diff2.sqrMagnitude > 0.0f && rigidbody.collider.Raycast(new Ray(prevBallPosition, diff2), out hit, m)) {
-					ColideWithBall();
+					CollideWithBall();
 				}
 			}
 		}
@@ -309,7 +309,7 @@ public class PlayerPaddleController : PlayerBase {
 		ServeTaken();
 	}
 	
-	void OnTriggerEnterServe(Collider colider, Vector3 positionOnTable, float height)
+	void OnTriggerEnterServe(Collider collider, Vector3 positionOnTable, float height)
 	{
 		if(!canHitServe) {
 			return;
@@ -320,7 +320,7 @@ public class PlayerPaddleController : PlayerBase {
 	
 	private bool madeFirstTouch = false;
 	
-	void ColideWithBall()
+	void CollideWithBall()
 	{
 		if(inactivityTimeout > 0) {
 			return;
@@ -378,14 +378,14 @@ public class PlayerPaddleController : PlayerBase {
 		inactivityTimeout = 0.5f;
 	}
 	
-	void OnTriggerEnter(Collider colider)
+	void OnTriggerEnter(Collider other)
 	{
 		// The ball is recognised by its GameObject name.
-		if(colider.gameObject.name != "Ball") {
+		if(other.gameObject.name != "Ball") {
 			return;
 		}
 		
-		ColideWithBall();
+		CollideWithBall();
 	}
 	
 	private CameraController camera;
