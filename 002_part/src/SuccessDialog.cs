@@ -8,7 +8,7 @@ public class SuccessDialog : LayerBase
 	/// </summary>
 	public void Init(UIToolkit sprites, UIToolkit sprites2, UIToolkit fonts)
 	{
-		float num = 10f;
+		float padding = 10f;
 		this.beginUpdates();
 		this.dialog = sprites.addSprite("dialog.png", 0, 0, this.z + 4);
 		this.dialog.positionCenter();
@@ -23,18 +23,18 @@ public class SuccessDialog : LayerBase
 		this.futura19 = new UIText(fonts, "futura-19", "futura-19.png");
 		this.futura19.lineWrapWidth = this.dialog.width * 0.9f / UI.scaleFactor;
 		this.futura19.wrapMode = UITextLineWrapMode.MinimumLength;
-		Color color = new Color(0.2627451f, 0.27450982f, 0.21176471f);
-		this.mainText = this.futura19.addTextInstance("League Completed! Ranking: 10 Place", 0f, 0f, 1f, this.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
+		Color textColor = new Color(0.2627451f, 0.27450982f, 0.21176471f);
+		this.mainText = this.futura19.addTextInstance("League Completed! Ranking: 10 Place", 0f, 0f, 1f, this.z, textColor, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
 		// Centers horizontally: a 400 wide dialog and 100 wide text give an offset of 150 from the
 		// dialog's left edge.
 		this.mainText.pixelsFromTopLeft((int)((-this.stars.localPosition.y + this.stars.height) / UI.scaleFactor), (int)((this.dialog.localPosition.x + (this.dialog.width - this.mainText.width) * 0.5f) / UI.scaleFactor));
 		this.addChild(this.mainText);
-		float num2 = -this.dialog.localPosition.y + 115 * UI.scaleFactor + num * UI.scaleFactor;
+		float progressY = -this.dialog.localPosition.y + 115 * UI.scaleFactor + padding * UI.scaleFactor;
 		this.progressBck = sprites2.addSprite("progress-back.png", 0, 0, this.z);
-		this.progressBck.pixelsFromTopLeft((int)(num2 / UI.scaleFactor), (int)((this.dialog.localPosition.x + (this.dialog.width - this.progressBck.width) * 0.5f) / UI.scaleFactor));
-		Color color2 = Color.white;
-		color2.a = 0.5f;
-		this.progressBck.color = color2;
+		this.progressBck.pixelsFromTopLeft((int)(progressY / UI.scaleFactor), (int)((this.dialog.localPosition.x + (this.dialog.width - this.progressBck.width) * 0.5f) / UI.scaleFactor));
+		Color progressBackColor = Color.white;
+		progressBackColor.a = 0.5f;
+		this.progressBck.color = progressBackColor;
 		base.addChild(this.progressBck);
 		// Offset by one pixel so the fill sits just inside the background.
 		this.progress = UIProgressBar.create(sprites2, "progress-fill.png", (int)this.progressBck.localPosition.x + 1, -(int)this.progressBck.localPosition.y + 1, false, this.z);
@@ -43,22 +43,21 @@ public class SuccessDialog : LayerBase
 		base.addChild(this.progress);
 		// Wrapping is turned off before adding the score and coin lines so each stays on one line.
 		this.futura19.wrapMode = UITextLineWrapMode.None;
-		this.score = this.futura19.addTextInstance("Score: +400", 0f, 0f, 1f, this.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
-		this.score.pixelsFromTopLeft((int)((-this.progressBck.localPosition.y + this.progressBck.height) / UI.scaleFactor + num), (int)((this.dialog.localPosition.x + (this.dialog.width - this.score.width) * 0.5f) / UI.scaleFactor));
+		this.score = this.futura19.addTextInstance("Score: +400", 0f, 0f, 1f, this.z, textColor, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
+		this.score.pixelsFromTopLeft((int)((-this.progressBck.localPosition.y + this.progressBck.height) / UI.scaleFactor + padding), (int)((this.dialog.localPosition.x + (this.dialog.width - this.score.width) * 0.5f) / UI.scaleFactor));
 		this.addChild(this.score);
-		this.coins = this.futura19.addTextInstance("Coins: +0", 0f, 0f, 1f, this.z, color, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
-		this.coins.pixelsFromTopLeft((int)((-this.score.localPosition.y + this.score.height) / UI.scaleFactor + num), (int)((this.dialog.localPosition.x + (this.dialog.width - this.coins.width) * 0.5f) / UI.scaleFactor));
+		this.coins = this.futura19.addTextInstance("Coins: +0", 0f, 0f, 1f, this.z, textColor, UITextAlignMode.Center, UITextVerticalAlignMode.Top);
+		this.coins.pixelsFromTopLeft((int)((-this.score.localPosition.y + this.score.height) / UI.scaleFactor + padding), (int)((this.dialog.localPosition.x + (this.dialog.width - this.coins.width) * 0.5f) / UI.scaleFactor));
 		this.addChild(this.coins);
 		this.endUpdates();
 	}
 
 	public void SetCoins(int coinCount)
 	{
-		float num = 10f;
-		string text = "Coins: +" + coinCount;
+		float padding = 10f;
 		// The new text changes the width, so the line is centered again.
-		this.coins.text = text;
-		this.coins.pixelsFromTopLeft((int)((-this.score.localPosition.y + this.score.height) / UI.scaleFactor + num), (int)((this.dialog.localPosition.x + (this.dialog.width - this.coins.width) * 0.5f) / UI.scaleFactor));
+		this.coins.text = "Coins: +" + coinCount;
+		this.coins.pixelsFromTopLeft((int)((-this.score.localPosition.y + this.score.height) / UI.scaleFactor + padding), (int)((this.dialog.localPosition.x + (this.dialog.width - this.coins.width) * 0.5f) / UI.scaleFactor));
 	}
 
 	public void SetMainText(string text)
@@ -73,10 +72,10 @@ public class SuccessDialog : LayerBase
 
 	public void SetScore(int scoreNum)
 	{
-		float num = 10f;
+		float padding = 10f;
 		this.futura19.wrapMode = UITextLineWrapMode.None;
 		this.score.text = "Score: +" + scoreNum;
-		this.score.pixelsFromTopLeft((int)((-this.progressBck.localPosition.y + this.progressBck.height) / UI.scaleFactor + num), (int)((this.dialog.localPosition.x + (this.dialog.width - this.score.width) * 0.5f) / UI.scaleFactor));
+		this.score.pixelsFromTopLeft((int)((-this.progressBck.localPosition.y + this.progressBck.height) / UI.scaleFactor + padding), (int)((this.dialog.localPosition.x + (this.dialog.width - this.score.width) * 0.5f) / UI.scaleFactor));
 	}
 
 	public UIProgressBar progress;
