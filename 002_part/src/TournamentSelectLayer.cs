@@ -114,103 +114,103 @@ public class TournamentSelectLayer : LayerBase
         
         var betweenButtonsPadding = 10f;
         // The button row's distance from the top scales with screen height.
-        var tournamentsScaleFactor = Screen.height * 0.3390625f;
-        var buttonsDisplacement = tournamentsScaleFactor + topPadding * UI.scaleFactor;
+        var topBandHeight = Screen.height * 0.3390625f;
+        var buttonsDisplacement = topBandHeight + topPadding * UI.scaleFactor;
         
         var tournamentController = TournamentController.instance;
         
-        int tournaments = 0;
+        int tournamentIndex = 0;
         var values = Enum.GetValues(typeof(TournamentController.Tournaments));
-        foreach (TournamentController.Tournaments i in values)
+        foreach (TournamentController.Tournaments tournament in values)
         {
-            var path = TournamentController.TokenFilenameForTournament(i);
+            var path = TournamentController.TokenFilenameForTournament(tournament);
             Debug.Log("Tournament " + path);
-            var zb = UIZoomButton.create(fonts, path, path, 0, 0, 3);
-            Debug.Log("button " + zb);
+            var tournamentButton = UIZoomButton.create(fonts, path, path, 0, 0, 3);
+            Debug.Log("button " + tournamentButton);
             // Centres the row and assumes every token is as wide as this one. Example: screen
             // width 1024, three 200-wide buttons and 10 padding give a 620 row and a shift of 202.
-            var shift = (Screen.width - (zb.width*values.Length + betweenButtonsPadding*(values.Length-1)))*0.5f;
-            var v = shift + tournaments * (zb.width + betweenButtonsPadding);
-            zb.pixelsFromTopLeft((int)(buttonsDisplacement / UI.scaleFactor), (int)(v / UI.scaleFactor));
+            var shift = (Screen.width - (tournamentButton.width*values.Length + betweenButtonsPadding*(values.Length-1)))*0.5f;
+            var buttonX = shift + tournamentIndex * (tournamentButton.width + betweenButtonsPadding);
+            tournamentButton.pixelsFromTopLeft((int)(buttonsDisplacement / UI.scaleFactor), (int)(buttonX / UI.scaleFactor));
             // Copied into a local so each button's handler keeps its own tournament value and not
             // the loop variable.
-            var type = (int)i;
-            zb.onTouchUpInside += (obj) => { onTournamentSelected(type); };
-            addChild(zb);
+            var type = (int)tournament;
+            tournamentButton.onTouchUpInside += (obj) => { onTournamentSelected(type); };
+            addChild(tournamentButton);
             
             var podium = fonts.addSprite("podium.png");
             // localPosition.y is negated to get distance from the top.
             podium.pixelsFromTopLeft((int)((-backArrow.localPosition.y - backArrow.height) / UI.scaleFactor - betweenButtonsPadding),
-                (int)((zb.localPosition.x - podium.width*0.5f) / UI.scaleFactor));
+                (int)((tournamentButton.localPosition.x - podium.width*0.5f) / UI.scaleFactor));
             addChild(podium);
             
-            var medalLabel = fonts.addSprite("small-panel.png", 0, 0, 3);
+            var pricePanel = fonts.addSprite("small-panel.png", 0, 0, 3);
             
             // The panel is drawn at 25% opacity. PriceLabel restores this color when the tag is
             // shown again.
-            var lineColor = medalLabel.color;
-            lineColor.a = 0.25f;
-            medalLabel.color = (lineColor);
+            var panelColor = pricePanel.color;
+            panelColor.a = 0.25f;
+            pricePanel.color = panelColor;
             
             // The panel's top edge sits at the button's vertical middle.
-            float offset = -zb.localPosition.y - zb.height * 0.5f;
-            medalLabel.pixelsFromTopLeft((int)(offset / UI.scaleFactor),
-                (int)((zb.localPosition.x - zb.width * 0.5f) / UI.scaleFactor));
-            addChild(medalLabel);
-            float lineHeight = 2 * UI.scaleFactor;
+            float offset = -tournamentButton.localPosition.y - tournamentButton.height * 0.5f;
+            pricePanel.pixelsFromTopLeft((int)(offset / UI.scaleFactor),
+                (int)((tournamentButton.localPosition.x - tournamentButton.width * 0.5f) / UI.scaleFactor));
+            addChild(pricePanel);
+            float itemGap = 2 * UI.scaleFactor;
             
-            var lock2 = sprites2.addSprite("lock.png", 0, 0, 0);
+            var lockIcon = sprites2.addSprite("lock.png", 0, 0, 0);
             // Lock, price and coin run left to right, each centred vertically on the panel by
-            // (panel height - item height) / 2. lineHeight serves as the horizontal gap.
-            lock2.pixelsFromTopLeft((int)((-medalLabel.localPosition.y + (medalLabel.height - lock2.height)*0.5f)/UI.scaleFactor),
-                (int)((medalLabel.localPosition.x + lineHeight) / UI.scaleFactor));
-            addChild(lock2);
+            // (panel height - item height) / 2, itemGap apart.
+            lockIcon.pixelsFromTopLeft((int)((-pricePanel.localPosition.y + (pricePanel.height - lockIcon.height)*0.5f)/UI.scaleFactor),
+                (int)((pricePanel.localPosition.x + itemGap) / UI.scaleFactor));
+            addChild(lockIcon);
             
             var price = PlayerInventory.instance.priceForTournament(type);
-            var price2 = futura14.addTextInstance(price.ToString(), 0, 0);
-            price2.pixelsFromTopLeft((int)((-medalLabel.localPosition.y + (medalLabel.height - price2.height)*0.5f)/UI.scaleFactor),
-                (int)((lock2.localPosition.x + lock2.width + lineHeight)/UI.scaleFactor));
-            addChild(price2);
+            var priceText = futura14.addTextInstance(price.ToString(), 0, 0);
+            priceText.pixelsFromTopLeft((int)((-pricePanel.localPosition.y + (pricePanel.height - priceText.height)*0.5f)/UI.scaleFactor),
+                (int)((lockIcon.localPosition.x + lockIcon.width + itemGap)/UI.scaleFactor));
+            addChild(priceText);
             
             var coin = sprites2.addSprite("coin.png", 0, 0, 0);
-            var t = coin.scale;
-            t.x = 0.5f;
-            t.y = 0.5f;
-            coin.scale = t;
-            coin.pixelsFromTopLeft((int)((-medalLabel.localPosition.y + (medalLabel.height - coin.height)*0.5f)/UI.scaleFactor),
-                (int)((price2.localPosition.x + price2.width + 2*lineHeight)/UI.scaleFactor));
+            var coinScale = coin.scale;
+            coinScale.x = 0.5f;
+            coinScale.y = 0.5f;
+            coin.scale = coinScale;
+            coin.pixelsFromTopLeft((int)((-pricePanel.localPosition.y + (pricePanel.height - coin.height)*0.5f)/UI.scaleFactor),
+                (int)((priceText.localPosition.x + priceText.width + 2*itemGap)/UI.scaleFactor));
             addChild(coin);
             
             // Registered so UpdateCoins can hide the tag once the tournament is owned.
-            var pl = new PriceLabel();
-            pl.tournamentType = type;
-            pl.AddChild(medalLabel, lock2, coin);
-            pl.AddChild(price2);
-            priceLabels.Add(pl);
+            var priceLabel = new PriceLabel();
+            priceLabel.tournamentType = type;
+            priceLabel.AddChild(pricePanel, lockIcon, coin);
+            priceLabel.AddChild(priceText);
+            priceLabels.Add(priceLabel);
             
             var x = podium.localPosition.x;
             var y = -podium.localPosition.y;
             // The podium is split into three equal columns, one per medal.
-            var windowSize = podium.width/3.0f;
+            var medalColumnWidth = podium.width/3.0f;
             
             var scoreModel = tournamentController.scoreForTournament(type);
             var verticalPaddingMedals = 6 * UI.scaleFactor;
             var verticalPaddingSide = 5 * UI.scaleFactor;
             // The order fixes the columns: silver left, gold centre, bronze right. Gold sits
             // highest. Example: with scaleFactor 2, silver is 12 px and bronze 24 px below gold.
-            var v4 = new MedalDesc[] { new MedalDesc(scoreModel.silver, verticalPaddingMedals), new MedalDesc(scoreModel.gold, 0), new MedalDesc(scoreModel.bronze, 2*verticalPaddingMedals) };
+            var medals = new MedalDesc[] { new MedalDesc(scoreModel.silver, verticalPaddingMedals), new MedalDesc(scoreModel.gold, 0), new MedalDesc(scoreModel.bronze, 2*verticalPaddingMedals) };
             
-            int i2 = 0;
-            foreach (var medal in v4)
+            int medalIndex = 0;
+            foreach (var medal in medals)
             {
                 var medalIndicator = futura14.addTextInstance(medal.count.ToString(), 0, 0);
                 medalIndicator.pixelsFromTopLeft((int)((y + medal.verticalDisplace - medalIndicator.height - verticalPaddingSide)/UI.scaleFactor),
-                    (int)((x + i2*windowSize + (windowSize-medalIndicator.width)*0.5f)/UI.scaleFactor));
+                    (int)((x + medalIndex*medalColumnWidth + (medalColumnWidth-medalIndicator.width)*0.5f)/UI.scaleFactor));
                 addChild(medalIndicator);
-                i2++;
+                medalIndex++;
             }
             
-            tournaments++;
+            tournamentIndex++;
         }
         
         coins = futura19.addTextInstance(PlayerSettings.instance.Model.coins.ToString(), 0, 0);
