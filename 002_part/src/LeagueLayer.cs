@@ -301,9 +301,9 @@ public class LeagueLayer : LayerBase {
 		// flagNum has to be a valid index into FlagsFilenames. y is the panel's middle line: the
 		// flag sits mostly above it and the name below it.
 		UISprite flag = sprites.addSprite( GameConstants.Instance.FlagsFilenames[flagNum], 0, 0 );
-		Vector3 smallerRect = flag.scale;
-		smallerRect.x = smallerRect.y = 0.5f;
-		flag.scale = smallerRect;
+		Vector3 smallerScale = flag.scale;
+		smallerScale.x = smallerScale.y = 0.5f;
+		flag.scale = smallerScale;
 		flag.pixelsFromTopLeft( (int)((y - flag.height * 0.85f) / UI.scaleFactor), (int)((x - flag.width * 0.5f) / UI.scaleFactor) );
 		addChild(flag);
 
@@ -386,9 +386,9 @@ public class LeagueLayer : LayerBase {
 			addChild(rankString);
 
 			UISprite flag = sprites.addSprite( GameConstants.Instance.FlagsFilenames[member.flag], 0, 0 );
-			Vector3 smallerRect =flag.scale;
-			smallerRect.x = smallerRect.y = 0.5f;
-			flag.scale = smallerRect;
+			Vector3 smallerScale =flag.scale;
+			smallerScale.x = smallerScale.y = 0.5f;
+			flag.scale = smallerScale;
 			flag.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - flag.height * 0.5f / UI.scaleFactor), (int)(x + textColumn) );
 			addChild(flag);
 

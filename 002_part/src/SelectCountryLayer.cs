@@ -32,22 +32,22 @@ public class SelectCountryLayer : LayerBase {
 
         Debug.Log(width);
 
-		int maxButtonsInPos = 5;
+		int maxButtonsInRow = 5;
 		// Integer division: for example, 20 flags give 4 rows.
-		int nRows = flagSpriteFilenames.Length / maxButtonsInPos;
-		int j = 0;
-		int buttonsInCurrentColumn = 0;
+		int nRows = flagSpriteFilenames.Length / maxButtonsInRow;
+		int row = 0;
+		int column = 0;
 		int curFlagSpriteNum = 0;
         Debug.Log(Screen.width);
 		float paddingX = width * 0.1f;
 		// Width left for each of the five columns after six gaps.
-		float paddingY = (Screen.width - (maxButtonsInPos + 1) * paddingX) / maxButtonsInPos;
+		float columnWidth = (Screen.width - (maxButtonsInRow + 1) * paddingX) / maxButtonsInRow;
 		float rowHeight = (offset - backArrowInfo.sourceSize.y * 0.25f - (nRows + 1) * paddingX) / nRows;
         
 
         // Shrinks flags to fit both the column width and the row height, and never enlarges them
         // above 1.
-        float scale = Mathf.Min(1, paddingY / width);
+        float scale = Mathf.Min(1, columnWidth / width);
 		scale = Mathf.Min(scale, rowHeight / height);
 
 		paddingX *= scale;
@@ -55,7 +55,7 @@ public class SelectCountryLayer : LayerBase {
 		height *= scale;
 
 		// centering x in screen
-		float totalWidthWithPadding = width * maxButtonsInPos + paddingX * (maxButtonsInPos + 1);
+		float totalWidthWithPadding = width * maxButtonsInRow + paddingX * (maxButtonsInRow + 1);
 		float initx = (this.width - totalWidthWithPadding) / 2 + paddingX;
 		float inity =  offset + (Screen.height - offset - nRows * (height + paddingX)) * 0.5f;
 		float x = initx;
@@ -77,10 +77,10 @@ public class SelectCountryLayer : LayerBase {
 
             // Computes the next flag's slot after the increment. For example, index 7 lands in row
             // 1, column 2.
-            j = curFlagSpriteNum / maxButtonsInPos; 
-			buttonsInCurrentColumn = curFlagSpriteNum % maxButtonsInPos;
-			x = initx + buttonsInCurrentColumn * (width + paddingX);
-			y = inity + j * (height + paddingX);
+            row = curFlagSpriteNum / maxButtonsInRow; 
+			column = curFlagSpriteNum % maxButtonsInRow;
+			x = initx + column * (width + paddingX);
+			y = inity + row * (height + paddingX);
 			addChild(button);
 		}
 

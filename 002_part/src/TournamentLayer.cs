@@ -34,9 +34,9 @@ public class TournamentLayer : LayerBase {
 				float y = top + bandHeight * (i + 0.5f) / members.Count;
 
 				UISprite flag = sprites.addSprite(GameConstants.Instance.FlagsFilenames[members[i].flag], 0, 0);
-				Vector3 smallerRect = flag.scale;
-				smallerRect.x = smallerRect.y = 0.5f;
-				flag.scale = smallerRect;
+				Vector3 smallerScale = flag.scale;
+				smallerScale.x = smallerScale.y = 0.5f;
+				flag.scale = smallerScale;
 				flag.pixelsFromTopLeft((int)((y - flag.height * 0.5f) / UI.scaleFactor), (int)(x / UI.scaleFactor));
 				addChild(flag);
 
