@@ -342,13 +342,13 @@ public class LeagueLayer : LayerBase {
 		float iteratorY = y;
 		float x;
 		float textColumn = 15f;
-		float numWins = 45f;
-		float numPoints = 25f;
+		float flagColumnWidth = 45f;
+		float arrowColumnWidth = 25f;
 		// The width left after the fixed columns is split 55/25/20. With a width of 960 and a
 		// scale of 2: 235 - 85 = 150, so text is 82.5, wins is 37.5 and points is 30.
-		float textWidth = (halfWidth / UI.scaleFactor - textColumn - numWins - numPoints) * 0.55f;
-		float columnWidth = (halfWidth / UI.scaleFactor - textColumn - numWins - numPoints) * 0.25f;
-		float pointsWidth = (halfWidth / UI.scaleFactor - textColumn - numWins - numPoints) * 0.2f;
+		float textWidth = (halfWidth / UI.scaleFactor - textColumn - flagColumnWidth - arrowColumnWidth) * 0.55f;
+		float columnWidth = (halfWidth / UI.scaleFactor - textColumn - flagColumnWidth - arrowColumnWidth) * 0.25f;
+		float pointsWidth = (halfWidth / UI.scaleFactor - textColumn - flagColumnWidth - arrowColumnWidth) * 0.2f;
 
 		futura14.lineWrapWidth = textWidth;
 		futura14.wrapMode = UITextLineWrapMode.MinimumLength;
@@ -366,11 +366,11 @@ public class LeagueLayer : LayerBase {
 			if(column == 0) {
 				//top positions for text
 				UITextInstance winsText = futura14.addTextInstance("Wins", 0f, 0f);
-				winsText.pixelsFromTopLeft((int)(iteratorY - winsText.height / UI.scaleFactor) , (int)(x + textColumn + numWins + numPoints + textWidth));
+				winsText.pixelsFromTopLeft((int)(iteratorY - winsText.height / UI.scaleFactor) , (int)(x + textColumn + flagColumnWidth + arrowColumnWidth + textWidth));
 				addChild(winsText);
 
 				UITextInstance pointsText = futura14.addTextInstance("Points", 0f, 0f);
-				pointsText.pixelsFromTopLeft((int)(iteratorY - pointsText.height / UI.scaleFactor) , (int)(x + textColumn + numWins + textWidth + numPoints + columnWidth));
+				pointsText.pixelsFromTopLeft((int)(iteratorY - pointsText.height / UI.scaleFactor) , (int)(x + textColumn + flagColumnWidth + textWidth + arrowColumnWidth + columnWidth));
 				addChild(pointsText);
 			}
 
@@ -414,7 +414,7 @@ public class LeagueLayer : LayerBase {
 			}
 
 			UITextInstance nameText = futura14.addTextInstance(member.name, 0f, 0f);
-			nameText.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - nameText.height * 0.5f / UI.scaleFactor), (int)(x + textColumn + numWins));
+			nameText.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - nameText.height * 0.5f / UI.scaleFactor), (int)(x + textColumn + flagColumnWidth));
 			addChild(nameText);
 
 			//present rank
@@ -432,16 +432,16 @@ public class LeagueLayer : LayerBase {
 
 			if(rankImageFile != null) {
 				UISprite rankSprite = sprites.addSprite(rankImageFile, 0, 0);
-				rankSprite.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - rankSprite.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + numWins + textWidth)));
+				rankSprite.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - rankSprite.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + flagColumnWidth + textWidth)));
 				addChild(rankSprite);
 			}
 			//won matches
 			UITextInstance winCountString = futura14.addTextInstance(""+member.wins, 0f, 0f);
-			winCountString.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - winCountString.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + numWins + numPoints + textWidth)));
+			winCountString.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - winCountString.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + flagColumnWidth + arrowColumnWidth + textWidth)));
 			addChild(winCountString);
 			//score count
 			UITextInstance pointsString = futura14.addTextInstance(""+member.points, 0f, 0f);
-			pointsString.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - pointsString.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + numWins + textWidth + numPoints + columnWidth)));
+			pointsString.pixelsFromTopLeft( (int)(iteratorY + lineHeight * 0.5f - pointsString.height * 0.5f / UI.scaleFactor), (int)((x + textColumn + flagColumnWidth + textWidth + arrowColumnWidth + columnWidth)));
 			addChild(pointsString);
 		}
 	}

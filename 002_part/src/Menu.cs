@@ -49,7 +49,7 @@ public class Menu : MonoBehaviour {
     private static int LikeDialogTag = 0;
     private static int BuyDialogTag = 2;
     private static int NoMoneyDialogTag = 3;
-    private static int TipDialog = 4;
+    private static int TipDialogTag = 4;
 
     private UIText futura14;
     private UIText futura19;
@@ -407,7 +407,7 @@ public class Menu : MonoBehaviour {
     }
 
     void ShowTipDialog(string message) {
-        dialogLayer.tag = TipDialog;
+        dialogLayer.tag = TipDialogTag;
         dialogLayer.SetText(message);
         dialogLayer.SetStyle(DialogLayer.Style.Ok);
         SetActiveLayer(dialogLayer, false);
